@@ -290,11 +290,12 @@ namespace Brivavan
 		/// <param name="b">The button to remove the event from</param>
 		private void RemoveClickEvent(Button b)
 		{
-			// Reflection reads the private static EventClick key and the protected Events list of
-			// Control, because Click handlers cannot be removed from outside without a reference
-			// to them.
-			object key = typeof(Control)
+			// Reflection reads the private static EventClick key (ClickEvent under Mono) and the
+			// protected Events list of Control, because Click handlers cannot be removed from
+			// outside without a reference to them.
+			object key = (typeof(Control)
 				.GetField("EventClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+				?? typeof(Control).GetField("ClickEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
 				.GetValue(b);
 			EventHandlerList events = (EventHandlerList)b.GetType()
 				.GetProperty("Events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
