@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Net;
 using System.Text;
 using System.Web;
+using SplitMediaLabs.Xsplit.AddinFramework.Classes;
 
 namespace Brivavan
 {
@@ -15,7 +16,7 @@ namespace Brivavan
     {
         #region Fields
 
-        public readonly static string BASE_URL = "https://api.transcoding.example/api/v1/token/transcoders/";
+        public readonly static string BASE_URL = StaticClass.CheckConfig<string>("BRIVAVANAPIURL", "brivavanapiurl", "https://api.transcoding.example/api/v1/token/transcoders/");
         public readonly static string API_KEY = "YOUR_API_KEY";
 
         #endregion
