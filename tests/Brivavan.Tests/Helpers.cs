@@ -96,8 +96,8 @@ namespace Brivavan.Tests
 			Find<Button>(parent, name).PerformClick();
 		}
 
-		/// <summary>Runs act on the first visible form of type T once it opens, inside its modal loop too.</summary>
-		public static void WhenOpen<T>(Action<T> act) where T : Form
+		/// <summary>Runs act on the first visible form of type T once it opens, inside its modal loop too, until disposed.</summary>
+		public static IDisposable WhenOpen<T>(Action<T> act) where T : Form
 		{
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += delegate
@@ -110,6 +110,7 @@ namespace Brivavan.Tests
 				}
 			};
 			timer.Start();
+			return timer;
 		}
 	}
 

@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using SplitMediaLabs.StreamingSdk;
+using SplitMediaLabs.Xsplit.AddinFramework;
 using Xunit;
 
 // Windows Forms wants one thread.
@@ -121,6 +122,32 @@ namespace Brivavan.Tests
 			{
 				Assert.Equal(ClickAuthorize, Ui.Text(props, "txtTranscoder"));
 				Assert.Empty(messages.Texts);
+			}
+		}
+
+		[Fact]
+		public void EncoderResetSetsBothBuffersFromTheMaxBitrateAndReopeningKeepsAnEditedBuffer()
+		{
+			using (BrivavanProps props = Ui.Open(new Channel()))
+			{
+				Ui.WhenOpen<VideoEncodingConfig>(vec =>
+				{
+					vec.numBuffer.Value = 1234;
+					Ui.Click(vec, "btnOK");
+				});
+				Ui.Click(props, "btnConfigure");
+				decimal[] buffers = null;
+				Ui.WhenOpen<VideoEncodingConfig>(vec =>
+				{
+					decimal kept = vec.numBuffer.Value;
+					Ui.Click(vec, "btnReset");
+					buffers = new[] { kept, vec.numBuffer.Value, vec.numBuffer2.Value };
+					Ui.Click(vec, "btnCancel");
+				});
+				Ui.Click(props, "btnConfigure");
+
+				// The max bitrate is 2500, the host's multiplier 2.
+				Assert.Equal(new[] { 1234m, 5000m, 5000m }, buffers);
 			}
 		}
 	}
