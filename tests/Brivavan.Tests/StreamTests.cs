@@ -83,7 +83,7 @@ namespace Brivavan.Tests
 		}
 
 		[Fact]
-		public void MonitorEndsTheStreamOnceTheTranscoderIsStoppedOrGone()
+		public void MonitorEndsTheStreamOnceTheTranscoderIsStoppedOrGoneButNotOnAnApiError()
 		{
 			Channel channel = Ui.SavedChannel("LOCAL-1234");
 			string token = StartedTranscoder("LOCAL-1234");
@@ -94,6 +94,8 @@ namespace Brivavan.Tests
 				Assert.False(StopStream(monitor));
 				Api.StopTranscoder(token);
 				Assert.True(StopStream(monitor));
+				TestService.Restart("another-key");
+				Assert.False(StopStream(monitor));
 				TestService.Restart();
 				Assert.True(StopStream(monitor));
 			}
