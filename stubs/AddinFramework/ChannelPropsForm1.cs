@@ -246,10 +246,6 @@ namespace SplitMediaLabs.Xsplit.AddinFramework
 			grpChannelCustom.Visible = SelectFlashUserAgent;
 			cboAudioBitrate.Items.AddRange(UseKbitAudioRate ? new object[] { "96", "128", "160" } : new object[] { "96000", "128000", "160000" });
 			LocalizeControls(Controls);
-			if (SignUpLinkText != null)
-			{
-				lnkSignUpHere.Text = GetLocalizedText(SignUpLinkText);
-			}
 			SetChannelToUi();
 			base.OnLoad(e);
 		}
