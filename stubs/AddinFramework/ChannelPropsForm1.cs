@@ -4,6 +4,7 @@
 // host's encoder dialog and runs the OK and Cancel flow. The host's skin is not drawn.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -149,6 +150,8 @@ namespace SplitMediaLabs.Xsplit.AddinFramework
 				Close();
 			};
 			btnConfigure.Click += delegate { ShowVideoEncodingConfig(); };
+			// The desktop's default browser opens the add-in's sign-up page.
+			lnkSignUpHere.LinkClicked += delegate { Process.Start("xdg-open", SignUpLinkUrl); };
 		}
 
 		private static T Place<T>(Control parent, T control, int x, int y, int width, int height) where T : Control
