@@ -27,14 +27,7 @@ namespace TranscodingService
 
 			public string CurrentState
 			{
-				get
-				{
-					if (State == "starting" && DateTime.UtcNow - StartRequested >= StartUpTime)
-					{
-						State = "started";
-					}
-					return State;
-				}
+				get { return State == "starting" && DateTime.UtcNow - StartRequested >= StartUpTime ? "started" : State; }
 			}
 		}
 
