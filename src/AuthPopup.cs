@@ -41,8 +41,9 @@ namespace Brivavan
             this.InitializeComponent();
 
             // In the designer there are no parent props or callback, so setup stops after the
-            // controls are built.
-            if (DesignMode)
+            // controls are built. DesignMode is still false in a constructor, so the designer is
+            // told by the usage mode.
+            if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
             {
                 return;
             }
@@ -128,6 +129,7 @@ namespace Brivavan
             this._cButtonSkin.Remove(this.btnCancel.Handle);
             this._cButtonSkin.PushbuttonGraphic = null;
             this._cButtonSkin.Dispose();
+            this._cButtonSkin = null;
         }
 
         #region Events
@@ -161,6 +163,13 @@ namespace Brivavan
 
         protected override void Dispose(bool disposing)
         {
+            // The finalizer passes false: its controls may be gone already, so only the base runs.
+            if (!disposing)
+            {
+                base.Dispose(disposing);
+                return;
+            }
+
             // The skin is detached while the button handles still exist, before base disposal
             // destroys them.
             this.RemoveButtonTheme();
@@ -170,11 +179,11 @@ namespace Brivavan
             this.btnAuthorize.Click -= new System.EventHandler(this.btnContinue_Click);
 
             // dispose all images in controls
-            this.pictureBox1.Image.Dispose();
+            this.pictureBox1.Image?.Dispose();
             this.pictureBox1.Image = null;
-            this.pbBottomBorder.Image.Dispose();
+            this.pbBottomBorder.Image?.Dispose();
             this.pbBottomBorder.Image = null;
-            this.pbTopBorder.Image.Dispose();
+            this.pbTopBorder.Image?.Dispose();
             this.pbTopBorder.Image = null;
 
 

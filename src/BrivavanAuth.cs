@@ -267,12 +267,13 @@ namespace Brivavan
                                 try
                                 {
                                     // The first resolved address is taken. A failed lookup throws
-                                    // into the catch and ends the wait with an error.
+                                    // into the catch, which keeps the error and tries again.
                                     address = Dns.GetHostAddresses(uri.Host)[0];
                                     if (address != null && !address.Equals(lastAddress ?? (lastAddress = IPAddress.Parse("0.0.0.0"))))
                                     {
                                         this.ParentProps.WriteToDebugView(String.Format("Brivavan: host {0} (pre-start)", address));
                                         streamArgs.SkipPostStartStreamPortCheck = true;
+                                        ex = null;
                                         break;
                                     }
                                     else
@@ -285,7 +286,7 @@ namespace Brivavan
                                 catch (Exception ex2)
                                 {
                                     ex = new ShowMessageException(this.ParentProps.GetLocalizedText("msgPostStartedStateError_NoRealIP"), ex2);
-                                    break;
+                                    Thread.Sleep(300);
                                 }
                             } while (sw.ElapsedMilliseconds < Brivavan.BrivavanAuth.DnsEntryPropagationWaitTime);
                         }

@@ -57,9 +57,9 @@ namespace Brivavan
 		public BrivavanProps()
 		{
 			InitializeComponent();
-			// DesignMode is checked after InitializeComponent so the designer never creates a
-			// BrivavanAuth or rewires btnAuthorize.
-			if (this.DesignMode) {
+			// The usage mode is checked after InitializeComponent so the designer never creates a
+			// BrivavanAuth or rewires btnAuthorize; DesignMode is still false in a constructor.
+			if (LicenseManager.UsageMode == LicenseUsageMode.Designtime) {
 				return;
 			}
 			InitializeCustomUIElements();
@@ -191,9 +191,9 @@ namespace Brivavan
 			// port okay?
 			if (isPort443Open) {
 				// don't allow saving without successful authorization / token
-				if (string.IsNullOrEmpty(txtTranscoder.Text)) {
-					// An empty transcoder field means RefreshUIAuthorizedState never filled it, so
-					// saving is blocked and focus moves to the authorize button.
+				if (!auth.HasSavedAuthentication || string.IsNullOrEmpty(txtTranscoder.Text)) {
+					// Without a token, or with an empty transcoder name, saving is blocked and focus
+					// moves to the authorize button.
 					ShowError(StringKey.msgAuthorizeRequired);
 					btnAuthorize.Focus();
 					return false;

@@ -30,8 +30,9 @@ namespace Brivavan
         {
             this.InitializeComponent();
 
-            // Designer instances skip the icon and the button skin.
-            if (DesignMode)
+            // Designer instances skip the icon and the button skin. DesignMode is still false in a
+            // constructor, so the designer is told by the usage mode.
+            if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
             {
                 return;
             }
@@ -79,19 +80,27 @@ namespace Brivavan
             this._cButtonSkin.Remove(this.btnNo.Handle);
             this._cButtonSkin.PushbuttonGraphic = null;
             this._cButtonSkin.Dispose();
+            this._cButtonSkin = null;
         }
 
         #region Dispose
 
         protected override void Dispose(bool disposing)
         {
+            // The finalizer passes false: its controls may be gone already, so only the base runs.
+            if (!disposing)
+            {
+                base.Dispose(disposing);
+                return;
+            }
+
             // The skin is removed first, while the Yes and No button handles are still valid.
             this.RemoveButtonTheme();
 
             // dispose all images in controls
-            this.pbBottomBorder.Image.Dispose();
+            this.pbBottomBorder.Image?.Dispose();
             this.pbBottomBorder.Image = null;
-            this.pbTopBorder.Image.Dispose();
+            this.pbTopBorder.Image?.Dispose();
             this.pbTopBorder.Image = null;
 
             // components is never assigned in this form's InitializeComponent, so this branch does

@@ -35,6 +35,8 @@ namespace Brivavan.Tests
 				port = ((IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
 				Environment.SetEnvironmentVariable("BRIVAVANAPIURL", "http://127.0.0.1:" + port + Server.BasePath);
+				// A shorter wait for an ingest host that does not resolve than the 30 s default.
+				Environment.SetEnvironmentVariable("WOWZADNSENTRYPROPAGATIONWAITTIME", "2000");
 			}
 			else
 			{

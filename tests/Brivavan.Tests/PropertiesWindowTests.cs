@@ -69,6 +69,10 @@ namespace Brivavan.Tests
 					"The Brivavan service refused the request.\r\n\r\nthe wsc-api-key header is missing or holds the wrong API key" }, messages.Texts);
 				Assert.Equal(ClickAuthorize, Ui.Text(props, "txtTranscoder"));
 				Assert.Null(channel.StreamName);
+
+				AuthPopup disposedTwice = new AuthPopup(props, code => false);
+				disposedTwice.Dispose();
+				disposedTwice.Dispose();
 			}
 		}
 
@@ -97,6 +101,7 @@ namespace Brivavan.Tests
 				Ui.Click(props, "btnOK");
 				Assert.Equal(new[] { "Please authorize a transcoder before saving." }, messages.Texts);
 				Assert.NotEqual(DialogResult.OK, props.DialogResult);
+				Assert.True(Ui.Find<Button>(props, "btnAuthorize").Focused);
 
 				Ui.Authorize(props, "LOCAL-1234");
 				Ui.Click(props, "btnOK");

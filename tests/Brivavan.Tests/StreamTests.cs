@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Threading;
 using System.Windows.Forms;
 using SplitMediaLabs.StreamingSdk;
@@ -63,10 +64,14 @@ namespace Brivavan.Tests
 		public void GoingLiveFailsWithAMessageWhenTheIngestHostDoesNotResolveOrTheTokenIsUnknown()
 		{
 			Channel unresolved = Ui.SavedChannel("UNRESOLVED-5678");
+			StartedTranscoder("UNRESOLVED-5678");
 			StartStreamArgs args = new StartStreamArgs(unresolved);
 			using (BrivavanProps props = new BrivavanProps { Channel = unresolved })
 			{
+				Stopwatch wait = Stopwatch.StartNew();
 				Assert.False(props.StreamAuth.GetRtmp(args));
+				// The host is looked up again and again until the wait for it is over.
+				Assert.True(wait.ElapsedMilliseconds >= BrivavanAuth.DnsEntryPropagationWaitTime);
 			}
 			ShowMessageException error = Assert.IsType<ShowMessageException>(args.Exception);
 			Assert.Equal("The transcoder has started, but its ingest host could not be found. Please try again in a moment.", error.Message);
