@@ -191,9 +191,9 @@ namespace Brivavan
 			// port okay?
 			if (isPort443Open) {
 				// don't allow saving without successful authorization / token
-				if (!auth.HasSavedAuthentication || string.IsNullOrEmpty(txtTranscoder.Text)) {
-					// Without a token, or with an empty transcoder name, saving is blocked and focus
-					// moves to the authorize button.
+				if (string.IsNullOrEmpty(txtTranscoder.Text)) {
+					// An empty transcoder field means RefreshUIAuthorizedState never filled it, so
+					// saving is blocked and focus moves to the authorize button.
 					ShowError(StringKey.msgAuthorizeRequired);
 					btnAuthorize.Focus();
 					return false;
@@ -203,6 +203,7 @@ namespace Brivavan
 				if ( ! auth.CheckAuthorizationState()) {
 					// The state is checked again here because the token may have expired or been
 					// revoked after the dialog opened.
+					btnAuthorize.Focus();
 					return false;
 				}
 			}
